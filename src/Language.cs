@@ -71,7 +71,7 @@ public class Language : MonoBehaviour
         Strings = new Hashtable();
 
         // Get the specific Language from the XML document
-        XmlElement Element = (XmlElement)xmlDoc.DocumentElement[language];
+        XmlElement Element = xmlDoc.DocumentElement[language];
         if (Element != null)
         {
             // Iterate through all elements and put them in Hashtable.
