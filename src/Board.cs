@@ -328,10 +328,10 @@ public class Board : MonoBehaviour
                 // behind only that cell.
                 Image lWinnerBackImage = Instantiate(mWinnerBackHighlight, transform);
                 WinnerBackImage[i, j] = lWinnerBackImage;
-                GameObject temp = Instantiate(mCellPrefab, lWinnerBackImage.transform);
-                temp.GetComponent<Cell>().OnClicked += OnCellClicked;
-                temp.GetComponent<Cell>().Reset();
-                CellList[i, j] = temp.GetComponent<Cell>();
+                GameObject lCellObject = Instantiate(mCellPrefab, lWinnerBackImage.transform);
+                lCellObject.GetComponent<Cell>().OnClicked += OnCellClicked;
+                lCellObject.GetComponent<Cell>().Reset();
+                CellList[i, j] = lCellObject.GetComponent<Cell>();
 
 
             }

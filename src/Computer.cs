@@ -104,7 +104,7 @@ public class Computer
             }
         }
 
-        int lMu = int.MaxValue;
+        int lMinUtility = int.MaxValue;
 
         for (int i = 0; i < 3; i++)
         {
@@ -115,15 +115,15 @@ public class Computer
                     CPUBoard subBoardState = CPUBoard.GenerateSimBoard(board, i, j, CellStateEnum.CELL_STATE_X);
                     int maxValue = MaxVal(subBoardState);
 
-                    if (maxValue < lMu)
+                    if (maxValue < lMinUtility)
                     {
-                        lMu = maxValue;
+                        lMinUtility = maxValue;
                     }
                 }
             }
         }
 
-        return lMu;
+        return lMinUtility;
     }
 
     /// <summary>
